@@ -13,7 +13,6 @@ namespace SylaVo
         public static int maxLevels = 4;
         public static void SearchAndDestroy(string path, int currentLevel)
         {
-            DirectoryInfo welvaNixFolder = new DirectoryInfo(path);
             DirectoryInfo[] dirs = null;
 
             bool accessBlocked = false;
@@ -21,6 +20,7 @@ namespace SylaVo
             {
                 // A folder that cannot be listed is skipped. The catch takes every exception, so
                 // the admin hint below never shows for it.
+                DirectoryInfo welvaNixFolder = new DirectoryInfo(path);
                 dirs = welvaNixFolder.GetDirectories("*.*");
             }
             catch

@@ -89,5 +89,14 @@ namespace SylaVo.Tests
             Assert.Contains("Searching " + Path.Combine(root, "a"), output.ToString());
             Assert.Contains("Deleting file " + file, output.ToString());
         }
+
+        [Fact]
+        public void SkipsARootThatCannotBeListed()
+        {
+            // On Linux, Program Files is the empty string.
+            WelvaNixSearchAndDestroy.SearchAndDestroy("", 0);
+
+            Assert.False(WelvaNixSearchAndDestroy.welvaNixFolderFound);
+        }
     }
 }
