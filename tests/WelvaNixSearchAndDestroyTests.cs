@@ -23,7 +23,6 @@ namespace SylaVo.Tests
         public void Dispose()
         {
             Console.SetOut(originalOut);
-            WelvaNixSearchAndDestroy.verbose = false;
             Directory.Delete(root, true);
         }
 
