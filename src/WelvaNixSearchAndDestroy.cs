@@ -95,7 +95,20 @@ namespace SylaVo
                 Console.WriteLine("Deleting directory {0}", path);
             }
             DirectoryInfo di = new DirectoryInfo(path);
-            DirectoryInfo[] dirs = di.GetDirectories("*.*");
+            DirectoryInfo[] dirs;
+            try
+            {
+                // A folder that cannot be listed is left; the caller reports that it can't remove it.
+                dirs = di.GetDirectories("*.*");
+            }
+            catch
+            {
+                if (verbose)
+                {
+                    Console.WriteLine("Couldn't access directory {0}", path);
+                }
+                return;
+            }
             if (verbose)
             {
                 Console.WriteLine("Total number of directories: {0}", dirs.Length);
@@ -138,11 +151,10 @@ namespace SylaVo
                 {
                     Console.WriteLine("Deleting file {0}", pathToDelete);
                 }
-                // Clears read-only and other attributes that would make File.Delete fail. It sits
-                // outside the try, so a failure here escapes the method.
-                File.SetAttributes(pathToDelete, FileAttributes.Normal);
                 try
                 {
+                    // Clears read-only and other attributes that would make File.Delete fail.
+                    File.SetAttributes(pathToDelete, FileAttributes.Normal);
                     File.Delete(pathToDelete);
                 }
                 catch
