@@ -117,7 +117,11 @@ namespace SylaVo
             foreach (DirectoryInfo d in dirs)
             {
                 String pathToCheck = Path.Combine(path, d.Name);
-                Destroy(pathToCheck);
+                // A link to a folder is only removed below, so nothing outside path is deleted.
+                if (d.LinkTarget == null)
+                {
+                    Destroy(pathToCheck);
+                }
             }
 
             // Then remove them when we're back up here

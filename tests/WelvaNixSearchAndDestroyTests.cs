@@ -44,6 +44,7 @@ namespace SylaVo.Tests
             Directory.CreateDirectory(Path.Combine(root, "b", "WELVANIX"));
             MakeFile("keep", "file.txt");
             MakeFile("keep.txt");
+            Directory.CreateSymbolicLink(Path.Combine(root, "WelvaNix", "link"), Path.Combine(root, "keep"));
 
             WelvaNixSearchAndDestroy.SearchAndDestroy(root, 0);
 
