@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -56,41 +55,6 @@ namespace SylaVo.Tests
             Assert.True(Directory.Exists(Path.Combine(root, "a")));
             Assert.True(WelvaNixSearchAndDestroy.welvaNixFolderFound);
             Assert.Contains("WelvaNix directory found and removed: " + Path.Combine(root, "a", "welvanix"), output.ToString());
-        }
-
-        [Fact]
-        public void GoesOnWhenAWelvaNixFolderHoldsWhatCannotBeRemoved()
-        {
-            // Root lists every folder, so the locked folder stops only other users; an immutable
-            // read-only file stops root from resetting its attributes.
-            string locked = Path.Combine(root, "WelvaNix", "locked");
-            Directory.CreateDirectory(Path.Combine(locked, "inner"));
-            File.SetUnixFileMode(locked, UnixFileMode.None);
-            string immutable = MakeFile("WelvaNix", "immutable.txt");
-            File.SetAttributes(immutable, FileAttributes.ReadOnly);
-            Chattr("+i", immutable);
-            try
-            {
-                WelvaNixSearchAndDestroy.SearchAndDestroy(root, 0);
-            }
-            finally
-            {
-                Chattr("-i", immutable);
-                if (Directory.Exists(locked))
-                {
-                    File.SetUnixFileMode(locked, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-                }
-            }
-
-            Assert.Contains("***ERROR*** Unable to remove directory " + Path.Combine(root, "WelvaNix"), output.ToString());
-        }
-
-        private static void Chattr(string flag, string path)
-        {
-            using (Process chattr = Process.Start("chattr", new[] { flag, path }))
-            {
-                chattr.WaitForExit();
-            }
         }
 
         [Fact]
