@@ -20,8 +20,7 @@ namespace SylaVo
             {
                 // A folder that cannot be listed is skipped. The catch takes every exception, so
                 // the admin hint below never shows for it.
-                DirectoryInfo welvaNixFolder = new DirectoryInfo(path);
-                dirs = welvaNixFolder.GetDirectories("*.*");
+                dirs = new DirectoryInfo(path).GetDirectories("*.*");
             }
             catch
             {
